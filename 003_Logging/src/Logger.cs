@@ -1,0 +1,104 @@
+using System.Globalization;
+using Logging.Interfaces;
+using Newtonsoft.Json;
+
+namespace Logging
+{
+    using System;
+
+    using global::NLog;
+
+    /// <summary>
+    /// Implements the library's own ILogger interface, which is why it is qualified; unqualified
+    /// ILogger inside this namespace is the NLog type.
+    /// </summary>
+    public class Logger : Interfaces.ILogger
+    {
+        private static ILogger log;
+
+        static Logger()
+        {
+            // Named after this class so the static logger is usable before any instance is
+            // constructed.
+            log = LogManager.GetLogger(typeof(Logger).ToString());
+        }
+
+        /// <summary>
+        /// The backend logger is named after the given type's full name, such as "MyApp.Orders".
+        /// </summary>
+        public Logger(Type logClass)
+        {
+            log = LogManager.GetLogger(logClass.ToString());
+        }
+
+        public void Error(Exception exception)
+        {
+            // Each level check skips the work of building and writing the message when that level
+            // is disabled.
+            if (log.IsErrorEnabled)
+            {
+                log.Error(exception);
+            }
+        }
+
+        public void Error(string message, object context = null)
+        {
+            if (log.IsErrorEnabled)
+            {
+                var logMessageString = this.generateLoggingString(message, context);
+                log.Error(logMessageString);
+            }
+        }
+
+        public void Warn(string message, object context = null)
+        {
+            if (log.IsWarnEnabled)
+            {
+                var logMessageString = this.generateLoggingString(message, context);
+                log.Warn(logMessageString);
+            }
+        }
+
+        public void Info(string message, object context = null)
+        {
+            if (log.IsInfoEnabled)
+            {
+                var logMessageString = this.generateLoggingString(message, context);
+                log.Info(logMessageString);
+            }
+        }
+
+        public void Debug(string message, object context = null)
+        {
+            if (log.IsDebugEnabled)
+            {
+                var logMessageString = this.generateLoggingString(message, context);
+                log.Debug(logMessageString);
+            }
+        }
+
+        /// <summary>
+        /// With no context the message is returned as is; otherwise the context is appended as
+        /// JSON, so "Saved" with new { Id = 5 } becomes "Saved - {"Id":5}".
+        /// </summary>
+        private object generateLoggingString(string message, object context)
+        {
+            string logMessageToReturn = string.Empty;
+            if (context == null)
+            {
+                logMessageToReturn = string.Format(CultureInfo.InvariantCulture, "{0}", message);
+            }
+            else
+            {
+                var contextString = JsonConvert.SerializeObject(context);
+                logMessageToReturn = string.Format(
+                    CultureInfo.InvariantCulture, 
+                    "{0} - {1}",
+                    message,
+                    contextString);
+            }
+
+            return logMessageToReturn;
+        }
+    }
+}

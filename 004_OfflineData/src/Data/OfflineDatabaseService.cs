@@ -21,7 +21,7 @@ namespace Offline_Data.Data
             // text.
             Connection = new SQLiteConnection(connectionString, true);
             // Serialized mode lets the native library share the connection across threads.
-            SQLite3.Config(SQLite3.ConfigOption.Serialized);
+            SQLitePCL.raw.sqlite3_config((int)SQLite3.ConfigOption.Serialized);
         }
 
         public void insertRecord(object record)

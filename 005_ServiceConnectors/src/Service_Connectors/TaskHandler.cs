@@ -1,5 +1,3 @@
-using Models.Fields;
-using Models.Requests;
 using System.Threading.Tasks;
 
 namespace Service_Connectors

@@ -1,11 +1,10 @@
 using Models.Entities;
-using Models.Fields;
-using Models.Requests;
 using Responses;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 
 namespace ValneTia.Services
 {

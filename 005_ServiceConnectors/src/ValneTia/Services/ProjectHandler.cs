@@ -1,7 +1,7 @@
 using Models.Entities;
-using Models.Fields;
 using Responses;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 
 namespace ValneTia.Services
 {

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using ValneTia.Services.Interface;
-using CacheStore.Entities;
 using Services.Interface;
 using Newtonsoft.Json;
 using Offline_Data.Interfaces;

@@ -71,7 +71,7 @@ namespace ValneTia.Services.Network
 
         private string getAuthTokenFromResponse(RestSharp.IRestResponse response)
         {
-            RestSharp.Deserializers.JsonDeserializer deserializer = new RestSharp.Deserializers.JsonDeserializer();
+            RestSharp.Serialization.Json.JsonDeserializer deserializer = new RestSharp.Serialization.Json.JsonDeserializer();
             // Throws KeyNotFoundException when the body has no "authToken" member; callers do not
             // catch it.
             Dictionary<string, string> dict = deserializer.Deserialize<Dictionary<string, string>>(response);

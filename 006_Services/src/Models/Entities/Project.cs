@@ -1,0 +1,8 @@
+namespace Models.Entities
+{
+    public class Project
+    {
+        public string Id { get; set; }
+        public string Name { get; set; }
+    }
+}

@@ -11,7 +11,7 @@ namespace Services.Network
         public static bool isServerUnreachable() {
             try {
                 using (var client = new WebClient()) {
-                    using (client.OpenRead("http://www.google.com")) {
+                    using (client.OpenRead(System.Environment.GetEnvironmentVariable("VALNETIA_PROBE_URL") ?? "http://www.google.com")) {
                         return false;
                     }
                 }

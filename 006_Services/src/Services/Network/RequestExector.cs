@@ -36,8 +36,8 @@ namespace Services.Network {
             String apiURL;
             String authURL;
 
-            apiURL = "https://api.tasks.example/";
-            authURL = "https://auth.tasks.example/";
+            apiURL = Environment.GetEnvironmentVariable("VALNETIA_API_URL") ?? "https://api.tasks.example/";
+            authURL = Environment.GetEnvironmentVariable("VALNETIA_AUTH_URL") ?? "https://auth.tasks.example/";
 
             // API and PUBLIC_API share one base URL. The path prefix from the request type picks
             // the version.

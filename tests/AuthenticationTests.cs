@@ -73,5 +73,15 @@ namespace ValneTia.Tests
             Assert.False(string.IsNullOrEmpty(signedIn.Data));
             Assert.Equal(new[] { "INVALID_ACCESS_TOKEN" }, refused.Failure.Errors);
         }
+
+        [Fact]
+        public void signInWhileTheServerIsUnreachableIsOffline()
+        {
+            Wiring.probeClosedPort();
+
+            var result = wiring.Handlers.Authentication.doBasicLogin(StandIn.Email, StandIn.Password);
+
+            Assert.Equal(new[] { "OFFLINE" }, result.Failure.Errors);
+        }
     }
 }

@@ -44,5 +44,20 @@ namespace ValneTia.Tests
             Assert.True(await wiring.Handlers.Tasks.createTask(task));
             Assert.False(await wiring.Handlers.Tasks.createTask(new Models.Entities.Task { ProjectId = project.Id }));
         }
+
+        [Fact]
+        public async System.Threading.Tasks.Task theDownloadUrlServesTheAttachment()
+        {
+            var file = await wiring.Handlers.Uploads.uploadFile(path, _ => { });
+            var task = new Models.Entities.Task { Id = Guid.NewGuid().ToString(), Name = "Read", ProjectId = project.Id };
+            task.Attachments.Add(file);
+            Assert.True(await wiring.Handlers.Tasks.createTask(task));
+
+            var url = await wiring.Handlers.Uploads.downloadFile(task.Id, file.Id);
+
+            Assert.Equal(file.Url, url);
+            Assert.Equal(content, await new HttpClient().GetByteArrayAsync(url));
+            Assert.Null(await wiring.Handlers.Uploads.downloadFile(task.Id, "unknown"));
+        }
     }
 }

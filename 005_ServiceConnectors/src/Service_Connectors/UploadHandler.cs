@@ -64,8 +64,8 @@ namespace Service_Connectors
                     return null;
                 }
 
-                // Yields null when the url value is not a string.
-                return url.url as string;
+                // The url value is a JValue, so it is cast to its text; a missing url gives null.
+                return (string)url.url;
             });
         }
     }

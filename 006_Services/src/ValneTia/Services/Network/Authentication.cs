@@ -46,10 +46,10 @@ namespace ValneTia.Services.Network
 
         private IResult<string> getResultForResponse(RestSharp.IRestResponse response)
         {
-            // Reports OFFLINE only when the request itself failed and the network check also finds
-            // the server unreachable; any other transport failure falls through to the status
-            // checks.
-            if (response.ErrorException != null && NetworkCheck.isServerUnreachable())
+            // Reports OFFLINE when the queue sent nothing because the server was unreachable (no
+            // response), or when the request itself failed and the network check also finds the
+            // server unreachable; any other transport failure falls through to the status checks.
+            if (response == null || response.ErrorException != null && NetworkCheck.isServerUnreachable())
             {
                 var x = new Failure(new[] { "OFFLINE" });
                 return new Result<string> { Failure = x };

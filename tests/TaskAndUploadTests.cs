@@ -34,24 +34,27 @@ namespace ValneTia.Tests
             Assert.Equal(content, await new HttpClient().GetByteArrayAsync(file.Url));
         }
 
+        private async System.Threading.Tasks.Task<Models.Entities.Task> createTaskWithAttachment()
+        {
+            var task = new Models.Entities.Task { Id = Guid.NewGuid().ToString(), Name = "Call back", ProjectId = project.Id };
+            task.Attachments.Add(await wiring.Handlers.Uploads.uploadFile(path, _ => { }));
+            Assert.True(await wiring.Handlers.Tasks.createTask(task));
+            return task;
+        }
+
         [Fact]
         public async System.Threading.Tasks.Task aTaskIsCreatedWithItsAttachmentsAndNeedsAName()
         {
-            var file = await wiring.Handlers.Uploads.uploadFile(path, _ => { });
-            var task = new Models.Entities.Task { Id = Guid.NewGuid().ToString(), Name = "Call back", ProjectId = project.Id };
-            task.Attachments.Add(file);
+            await createTaskWithAttachment();
 
-            Assert.True(await wiring.Handlers.Tasks.createTask(task));
             Assert.False(await wiring.Handlers.Tasks.createTask(new Models.Entities.Task { ProjectId = project.Id }));
         }
 
         [Fact]
         public async System.Threading.Tasks.Task theDownloadUrlServesTheAttachment()
         {
-            var file = await wiring.Handlers.Uploads.uploadFile(path, _ => { });
-            var task = new Models.Entities.Task { Id = Guid.NewGuid().ToString(), Name = "Read", ProjectId = project.Id };
-            task.Attachments.Add(file);
-            Assert.True(await wiring.Handlers.Tasks.createTask(task));
+            var task = await createTaskWithAttachment();
+            var file = task.Attachments[0];
 
             var url = await wiring.Handlers.Uploads.downloadFile(task.Id, file.Id);
 

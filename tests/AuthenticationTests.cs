@@ -1,3 +1,6 @@
+using System.Net;
+using RestSharp;
+using ValneTia.Services.Network;
 using Xunit;
 
 namespace ValneTia.Tests
@@ -72,6 +75,23 @@ namespace ValneTia.Tests
 
             Assert.False(string.IsNullOrEmpty(signedIn.Data));
             Assert.Equal(new[] { "INVALID_ACCESS_TOKEN" }, refused.Failure.Errors);
+        }
+
+        [Fact]
+        public void signInAnsweredWithNoBodyOrAnErrorPageGivesAResult()
+        {
+            var queue = new CannedQueue();
+            var authentication = new Authentication(queue, wiring.Builder);
+
+            queue.Response = new RestResponse { StatusCode = HttpStatusCode.NoContent, Content = "" };
+            var noContent = authentication.login(StandIn.Email, StandIn.Password);
+            queue.Response = new RestResponse { StatusCode = HttpStatusCode.BadGateway, Content = "<html><body>Bad Gateway</body></html>" };
+            var errorPage = authentication.login(StandIn.Email, StandIn.Password);
+
+            Assert.True(noContent.Success);
+            Assert.Null(noContent.Data);
+            Assert.False(errorPage.Success);
+            Assert.Null(errorPage.Failure.Errors);
         }
 
         [Fact]

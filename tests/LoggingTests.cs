@@ -14,17 +14,18 @@ namespace ValneTia.Tests
         [Fact]
         public void loggerWritesTheContextAsJson()
         {
-            var target = new MemoryTarget { Layout = "${message}" };
+            var target = new MemoryTarget { Layout = "${logger}: ${message}" };
             var config = new LoggingConfiguration();
             config.AddRuleForAllLevels(target);
             NLog.LogManager.Configuration = config;
 
             var logger = new Logger(typeof(LoggingTests));
+            var alerterLogger = new Logger(typeof(Alerter));
             logger.Info("Saved", new { Id = 5 });
-            logger.Warn("No context");
+            alerterLogger.Warn("No context");
 
-            Assert.Contains("Saved - {\"Id\":5}", target.Logs);
-            Assert.Contains("No context", target.Logs);
+            Assert.Contains("ValneTia.Tests.LoggingTests: Saved - {\"Id\":5}", target.Logs);
+            Assert.Contains("Logging.Alerter: No context", target.Logs);
         }
 
         [Fact]

@@ -67,6 +67,8 @@ namespace ValneTia.Tests
         public async System.Threading.Tasks.Task aFailingAnswerRaisesAnAlert()
         {
             Assert.Null(await wiring.Handlers.Groups.fetchGroups("unknown-project"));
+            // The server serves "/" to GET only, so a sign-in posted there is refused with 405.
+            Assert.False(wiring.Authentication.thirdPartyLogin("/", StandIn.AccessToken).Success);
 
             Assert.Single(wiring.Alerts);
             Assert.Empty(wiring.Cleanups);

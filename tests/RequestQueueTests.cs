@@ -2,6 +2,7 @@ using System.Linq;
 using Models.Entities.Messages;
 using Models.Enums;
 using Newtonsoft.Json;
+using Services.Network;
 using Xunit;
 
 namespace ValneTia.Tests
@@ -18,29 +19,45 @@ namespace ValneTia.Tests
             wiring.signIn();
         }
 
-        private ValneTia.Services.Interface.IServiceRequest syncRequest(string messageId)
+        private ValneTia.Services.Interface.IServiceRequest syncRequest(string messageId, ServiceType service = ServiceType.Portal)
         {
             var body = new { Messages = new[] { new ClientMessage { Id = messageId, Payload = new { done = true } } } };
-            return wiring.Builder.buildPost("/sync", ServiceType.Portal, JsonConvert.SerializeObject(body));
+            return wiring.Builder.buildPost("/sync", service, JsonConvert.SerializeObject(body));
         }
 
-        [Fact]
-        public void syncMessagesWaitOfflineAndAreSentLater()
+        [Theory]
+        [InlineData(ServiceType.Portal)]
+        [InlineData(ServiceType.API)]
+        public void syncMessagesWaitOfflineAndAreSentLater(ServiceType service)
         {
             var messages = wiring.Database.getOfflineData();
             Wiring.probeClosedPort();
 
-            Assert.Null(wiring.Queue.addRequest(syncRequest("first")));
+            Assert.Null(wiring.Queue.addRequest(syncRequest("first", service)));
 
             var shelved = messages.getTable<ClientMessage>().ToList().Single();
             Assert.Equal("first", shelved.Id);
             Assert.Equal("{\"done\":true}", shelved.SerializedPayload);
 
             System.Environment.SetEnvironmentVariable("VALNETIA_PROBE_URL", standIn.Url);
-            wiring.Queue.addRequest(syncRequest("second"));
+            wiring.Queue.addRequest(syncRequest("second", service));
 
             Assert.Empty(messages.getTable<ClientMessage>().ToList());
             Assert.Empty(wiring.Cleanups);
+        }
+
+        [Fact]
+        public void aSyncThatFailsToSendStaysShelvedAndTheQueueReturns()
+        {
+            Wiring.probeClosedPort();
+            System.Environment.SetEnvironmentVariable("VALNETIA_AUTH_URL", System.Environment.GetEnvironmentVariable("VALNETIA_PROBE_URL"));
+            System.Environment.SetEnvironmentVariable("VALNETIA_PROBE_URL", standIn.Url);
+            var queue = new RequestQueue(new RequestExector(null), wiring.Database);
+
+            var sending = System.Threading.Tasks.Task.Run(() => queue.addRequest(syncRequest("first")));
+
+            Assert.True(sending.Wait(System.TimeSpan.FromSeconds(30)));
+            Assert.Equal("first", wiring.Database.getOfflineData().getTable<ClientMessage>().ToList().Single().Id);
         }
     }
 }

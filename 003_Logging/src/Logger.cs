@@ -14,14 +14,8 @@ namespace Logging
     /// </summary>
     public class Logger : Interfaces.ILogger
     {
-        private static ILogger log;
-
-        static Logger()
-        {
-            // Named after this class so the static logger is usable before any instance is
-            // constructed.
-            log = LogManager.GetLogger(typeof(Logger).ToString());
-        }
+        // Each instance keeps its own backend logger, so two classes never share a name.
+        private ILogger log;
 
         /// <summary>
         /// The backend logger is named after the given type's full name, such as "MyApp.Orders".

@@ -113,14 +113,16 @@ namespace StubServer
                 return Results.NoContent();
             });
 
-            app.MapPost("/sync", (HttpRequest request, JsonObject body) =>
-            {
-                var refusal = refused(request, out _);
-                if (refusal != null) return refusal;
-                var ids = body["Messages"]?.AsArray().Select(m => (string)m["Id"]) ?? Enumerable.Empty<string>();
-                Console.WriteLine("sync messages: " + string.Join(", ", ids));
-                return Results.Ok();
-            });
+            // Sync is served on the sign-in path and on the versioned API path.
+            foreach (var syncPath in new[] { "/sync", "/v2/sync" })
+                app.MapPost(syncPath, (HttpRequest request, JsonObject body) =>
+                {
+                    var refusal = refused(request, out _);
+                    if (refusal != null) return refusal;
+                    var ids = body["Messages"]?.AsArray().Select(m => (string)m["Id"]) ?? Enumerable.Empty<string>();
+                    Console.WriteLine("sync messages: " + string.Join(", ", ids));
+                    return Results.Ok();
+                });
 
             app.MapGet("/v2/projects", (HttpRequest request) =>
             {

@@ -92,10 +92,10 @@ namespace Services.Network {
                 }
 
             }
-            else if ((response.StatusCode != HttpStatusCode.NotFound
+            else if (response.StatusCode != HttpStatusCode.NotFound
                 && (int)response.StatusCode != 0
-                && (int)response.StatusCode < 200)
-                || (int)response.StatusCode >= 300)
+                && ((int)response.StatusCode < 200
+                || (int)response.StatusCode >= 300))
             {
                 if (alert != null)
                 {
@@ -119,12 +119,17 @@ namespace Services.Network {
 
         /// <summary>
         /// Accepts {"errors":["CODE",...]} or {"error":{"code":"CODE"}}. Returns null for empty
-        /// content or neither shape. JObject.Parse throws on content that is not JSON.
+        /// content, content that is not a JSON object, or neither shape.
         /// </summary>
         protected string[] parseErrorObject(string errorContent) {
             string[] output = null;
             if (errorContent != null && errorContent != string.Empty) {
-                dynamic jObj = JObject.Parse(errorContent);
+                dynamic jObj;
+                try {
+                    jObj = JObject.Parse(errorContent);
+                } catch (JsonReaderException) {
+                    return null;
+                }
 
                 if (jObj.errors != null) {
                     JArray jArray = jObj.errors;

@@ -49,7 +49,9 @@ namespace Services.Network {
 
                 executeRequest(item);
 
-                if (queue.Count == 0) {
+                // A request still queued after a transport error waits for the next add, which
+                // starts processing again.
+                if (queue.Count == 0 || queue.Contains(item)) {
                     processing = false;
                 }
             }

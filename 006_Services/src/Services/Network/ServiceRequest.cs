@@ -48,14 +48,14 @@ namespace Services.Network {
         public string ClientMessageId { get; set; }
 
         /// <summary>
-        /// Compares the whole Path, ignoring case. A path stored as "{api_version}/sync" does not
-        /// match.
+        /// Compares the Path without its "{api_version}" prefix, ignoring case, so "/sync" and
+        /// "{api_version}/sync" both match.
         /// </summary>
-        public bool IsSyncRequest { get { return Path.Equals("/sync", StringComparison.InvariantCultureIgnoreCase); } }
+        public bool IsSyncRequest { get { return Path.Replace("{api_version}", string.Empty).Equals("/sync", StringComparison.InvariantCultureIgnoreCase); } }
 
         /// <summary>
         /// Passed to cleanup so it can tell a failed logout from other unauthorized calls.
         /// </summary>
-        public bool IsLogoutRequest { get { return Path.Equals("/logout", StringComparison.InvariantCultureIgnoreCase); } }
+        public bool IsLogoutRequest { get { return Path.Replace("{api_version}", string.Empty).Equals("/logout", StringComparison.InvariantCultureIgnoreCase); } }
     }
 }

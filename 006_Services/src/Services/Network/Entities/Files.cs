@@ -101,6 +101,7 @@ namespace Services.Network.Entities
                 {
                     result.Code = webResponse.StatusCode;
                 }
+                webResponse.Close();
                 return result;
             }
             catch (Exception e)

@@ -58,9 +58,16 @@ namespace ValneTia.Services.Network
             string[] errors = null;
             if (errorContent != null && errorContent != string.Empty)
             {
-                // Content that is not a JSON object makes JObject.Parse throw, and nothing here
-                // catches it.
-                dynamic error = JObject.Parse(errorContent);
+                // Content that is not a JSON object, such as an HTML error page, gives null.
+                dynamic error;
+                try
+                {
+                    error = JObject.Parse(errorContent);
+                }
+                catch (JsonReaderException)
+                {
+                    return null;
+                }
                 if (error.errors != null)
                 {
                     JArray errorArray = error.errors;

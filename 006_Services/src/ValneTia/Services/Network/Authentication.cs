@@ -72,10 +72,14 @@ namespace ValneTia.Services.Network
         private string getAuthTokenFromResponse(RestSharp.IRestResponse response)
         {
             RestSharp.Serialization.Json.JsonDeserializer deserializer = new RestSharp.Serialization.Json.JsonDeserializer();
-            // Throws KeyNotFoundException when the body has no "authToken" member; callers do not
-            // catch it.
+            // An empty body (such as a 204) or one with no "authToken" member gives no token.
+            if (string.IsNullOrEmpty(response.Content))
+            {
+                return null;
+            }
             Dictionary<string, string> dict = deserializer.Deserialize<Dictionary<string, string>>(response);
-            return dict[AUTH_TOKEN];
+            string token;
+            return dict != null && dict.TryGetValue(AUTH_TOKEN, out token) ? token : null;
         }
 
         /// <summary>

@@ -77,9 +77,9 @@ namespace Offline_Data.Data
             remove { _propertyChanged -= value; }
         }
 
-        public void OnPropertyChanged(string value)
+        public void OnPropertyChanged(string propertyName)
         {
-            if (_propertyChanged != null) _propertyChanged(this, new PropertyChangedEventArgs(value));
+            if (_propertyChanged != null) _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

@@ -25,9 +25,9 @@ namespace ValneTia.Services
             authService.logout();
         }
 
-        public IResult<string> doBasicLogin(string u, string p)
+        public IResult<string> doBasicLogin(string email, string password)
         {
-            return authService.login(u,p);
+            return authService.login(email,password);
         }
 
         /// <summary>

@@ -75,30 +75,30 @@ namespace ValneTia.Services
         /// </summary>
         private void makeBreadcrumbs(GetGroupsResponse groupResponse)
         {
-            foreach (var project in groupResponse.Groups)
+            foreach (var group in groupResponse.Groups)
             {
-                string parentHeirarchy = string.Empty;
-                var currentProject = project;
+                string parentHierarchy = string.Empty;
+                var currentGroup = group;
 
-                while(currentProject.parentId != null)
+                while(currentGroup.parentId != null)
                 {
-                    var parent = groupResponse.Groups.FirstOrDefault(g => g._id == currentProject.parentId);
+                    var parent = groupResponse.Groups.FirstOrDefault(g => g._id == currentGroup.parentId);
 
-                    if (string.IsNullOrEmpty(parentHeirarchy))
+                    if (string.IsNullOrEmpty(parentHierarchy))
                     {
-                        parentHeirarchy = parent.name;
+                        parentHierarchy = parent.name;
                     }
                     else
                     {
                         // Placeholder {1} puts the newer, higher ancestor before the existing
                         // path.
-                        parentHeirarchy = string.Format("{1} > {0}", parentHeirarchy, parent.name);
+                        parentHierarchy = string.Format("{1} > {0}", parentHierarchy, parent.name);
                     }
 
-                    currentProject = parent;
+                    currentGroup = parent;
                 }
 
-                project.Breadcrumb = parentHeirarchy;
+                group.Breadcrumb = parentHierarchy;
             }
         }
 

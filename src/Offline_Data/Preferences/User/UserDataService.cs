@@ -69,9 +69,9 @@ namespace Offline_Data.Preferences.User
             remove { _propertyChanged -= value; }
         }
 
-        public void OnPropertyChanged(string value)
+        public void OnPropertyChanged(string propertyName)
         {
-            if (_propertyChanged != null) _propertyChanged(this, new PropertyChangedEventArgs(value));
+            if (_propertyChanged != null) _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
 
         /// <summary>

@@ -39,8 +39,7 @@ namespace Logging
         {
             if (log.IsErrorEnabled)
             {
-                var logMessageString = this.generateLoggingString(message, context);
-                log.Error(logMessageString);
+                log.Error(this.generateLoggingString(message, context));
             }
         }
 
@@ -48,8 +47,7 @@ namespace Logging
         {
             if (log.IsWarnEnabled)
             {
-                var logMessageString = this.generateLoggingString(message, context);
-                log.Warn(logMessageString);
+                log.Warn(this.generateLoggingString(message, context));
             }
         }
 
@@ -57,8 +55,7 @@ namespace Logging
         {
             if (log.IsInfoEnabled)
             {
-                var logMessageString = this.generateLoggingString(message, context);
-                log.Info(logMessageString);
+                log.Info(this.generateLoggingString(message, context));
             }
         }
 
@@ -66,8 +63,7 @@ namespace Logging
         {
             if (log.IsDebugEnabled)
             {
-                var logMessageString = this.generateLoggingString(message, context);
-                log.Debug(logMessageString);
+                log.Debug(this.generateLoggingString(message, context));
             }
         }
 

@@ -22,8 +22,7 @@ namespace Offline_Data.Data
         {
             // Takes the first row only; returns null when the table is empty, and callers must
             // handle that before assigning.
-            var applicationData = databaseManager.getOfflineData().getTable<ApplicationData>().FirstOrDefault();
-            return applicationData;
+            return databaseManager.getOfflineData().getTable<ApplicationData>().FirstOrDefault();
         }
 
         public void saveApplicationData(ApplicationData applicationData = null)

@@ -88,7 +88,7 @@ namespace Services.Network
             headers.Add(generateHeader(ServiceRequest.X_CLIENT_ID, Guid.NewGuid().ToString()));
 
             // The OS version string, for example "6.1.7601.65536".
-            var agent = Environment.OSVersion.Version.ToString(); ;
+            var agent = Environment.OSVersion.Version.ToString();
             headers.Add(generateHeader(ServiceRequest.X_AGENT, agent));
 
             return headers;

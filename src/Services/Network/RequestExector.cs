@@ -33,11 +33,8 @@ namespace Services.Network {
 
         public RequestExector(Alerter alert) {
             this.alert = alert;
-            String apiURL;
-            String authURL;
-
-            apiURL = Environment.GetEnvironmentVariable("VALNETIA_API_URL") ?? "https://api.tasks.example/";
-            authURL = Environment.GetEnvironmentVariable("VALNETIA_AUTH_URL") ?? "https://auth.tasks.example/";
+            String apiURL = Environment.GetEnvironmentVariable("VALNETIA_API_URL") ?? "https://api.tasks.example/";
+            String authURL = Environment.GetEnvironmentVariable("VALNETIA_AUTH_URL") ?? "https://auth.tasks.example/";
 
             // API and PUBLIC_API share one base URL. The path prefix from the request type picks
             // the version.
@@ -52,9 +49,7 @@ namespace Services.Network {
                 throw new NotSupportedException();
             }
 
-            IRestResponse response = execute(request);
-
-            return response;
+            return execute(request);
         }
 
         public bool IsProcessingShelvedRequests { get; private set; }
@@ -63,7 +58,7 @@ namespace Services.Network {
             var client = services[request.Service];
             // handleResponse runs before the result is returned, so cleanup and alerts happen even
             // if the caller ignores the response.
-            var result = client.Execute((IRestRequest)request);
+            var result = client.Execute(request);
                
            handleResponse(result, request);
 

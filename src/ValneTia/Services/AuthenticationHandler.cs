@@ -1,5 +1,4 @@
 using Exceptions.Interfaces;
-using Offline_Data.Data;
 using Offline_Data.Interfaces;
 using System;
 
@@ -43,7 +42,7 @@ namespace ValneTia.Services
             appData.Application.LastAuthenticationTime = DateTime.Now;
 
             // save offline app data
-            appData.saveApplicationData((ApplicationData)null);
+            appData.saveApplicationData(null);
         }
     }
 }

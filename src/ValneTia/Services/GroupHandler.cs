@@ -42,9 +42,7 @@ namespace ValneTia.Services
                 // unchanged.
                 makeBreadcrumbs(toReturn);
 
-                List<GetGroupsResponse.GroupItem> listToSend = buildOrderedList(toReturn.Groups);
-
-                toReturn.Groups = listToSend;
+                toReturn.Groups = buildOrderedList(toReturn.Groups);
 
 
                 return toReturn;

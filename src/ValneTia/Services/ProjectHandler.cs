@@ -32,8 +32,7 @@ namespace ValneTia.Services
         {
             return Task.Run<GetProjectsResponse>(() =>
             {
-                var response = projectService.fetch();
-                return response;
+                return projectService.fetch();
             });
         }
     }

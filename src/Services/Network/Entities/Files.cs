@@ -56,8 +56,7 @@ namespace Services.Network.Entities
             {
                 HttpWebRequest webRequest = WebRequest.Create(url) as HttpWebRequest;
                 webRequest.Method = "PUT";
-                string contentType = FileMimeUtility.getMimeFromFile(filePath);
-                webRequest.ContentType = contentType;
+                webRequest.ContentType = FileMimeUtility.getMimeFromFile(filePath);
 
                 long fileSize = new FileInfo(filePath).Length;
                 // ContentLength must equal the bytes written, or the request stream throws when
@@ -78,10 +77,9 @@ namespace Services.Network.Entities
                             stream.Write(buffer, 0, bytesRead);
                             
                             //call the progress action with the percent complete
-                            double procent = ((double)totalSent / (double)fileSize);
-                            // For example, 4000 of 16000 bytes sent gives 0.25, reported as 25;
-                            // the cast truncates, so 100 is reached only at the last chunk.
-                            double percent = procent * 100;
+                            // For example, 4000 of 16000 bytes sent is reported as 25; the cast
+                            // truncates, so 100 is reached only at the last chunk.
+                            double percent = (double)totalSent / fileSize * 100;
                             // For an empty file the loop never runs, so progress is never called.
                             progress((int)percent);
                         }
@@ -104,7 +102,7 @@ namespace Services.Network.Entities
                 webResponse.Close();
                 return result;
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
             return null;

@@ -27,26 +27,22 @@ namespace ValneTia.Services.Network
         /// </summary>
         protected IRestResponse post(string path, ServiceType serviceTypeIn = ServiceType.ValneTia, string requestBody = null)
         {
-            IRestResponse result = queue.addRequest(builder.buildPost(path, serviceTypeIn, requestBody));
-            return result;
+            return queue.addRequest(builder.buildPost(path, serviceTypeIn, requestBody));
         }
 
         protected IRestResponse put(string path, ServiceType serviceTypeIn = ServiceType.ValneTia)
         {
-            IRestResponse result = queue.addRequest(builder.buildPut(path, serviceTypeIn));
-            return result;
+            return queue.addRequest(builder.buildPut(path, serviceTypeIn));
         }
 
         protected IRestResponse delete(string path, ServiceType serviceTypeIn = ServiceType.ValneTia, bool ignoreCleanup = false)
         {
-            IRestResponse result = queue.addRequest(builder.buildDelete(path, serviceTypeIn, ignoreCleanup));
-            return result;
+            return queue.addRequest(builder.buildDelete(path, serviceTypeIn, ignoreCleanup));
         }
 
         protected IRestResponse get(string path, ServiceType serviceTypeIn = ServiceType.ValneTia)
         {
-            IRestResponse result = queue.addRequest(builder.buildGet(path, serviceTypeIn));
-            return result;
+            return queue.addRequest(builder.buildGet(path, serviceTypeIn));
         }
 
         /// <summary>

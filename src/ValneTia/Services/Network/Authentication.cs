@@ -51,8 +51,7 @@ namespace ValneTia.Services.Network
             // server unreachable; any other transport failure falls through to the status checks.
             if (response == null || response.ErrorException != null && NetworkCheck.isServerUnreachable())
             {
-                var x = new Failure(new[] { "OFFLINE" });
-                return new Result<string> { Failure = x };
+                return new Result<string> { Failure = new Failure(new[] { "OFFLINE" }) };
             }
             else if (response.StatusCode == System.Net.HttpStatusCode.OK ||
                 response.StatusCode == System.Net.HttpStatusCode.NoContent)

@@ -26,8 +26,7 @@ namespace ValneTia.Services.Network
                 IRestResponse response = get(String.Format("/projects/{0}/groups", projectId));
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    var result = JsonConvert.DeserializeObject<Responses.GetGroupsResponse>(response.Content);
-                    return result;
+                    return JsonConvert.DeserializeObject<Responses.GetGroupsResponse>(response.Content);
                 }
             }
             catch (Exception)
@@ -56,7 +55,7 @@ namespace ValneTia.Services.Network
                 IRestResponse response = post(GROUPS, ServiceType.ValneTia, json);
                 return response.StatusCode == HttpStatusCode.OK;
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }

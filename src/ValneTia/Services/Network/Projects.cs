@@ -28,8 +28,7 @@ namespace ValneTia.Services.Network
             {
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    var result = JsonConvert.DeserializeObject<Responses.GetProjectsResponse>(response.Content);
-                    return result;
+                    return JsonConvert.DeserializeObject<Responses.GetProjectsResponse>(response.Content);
                 }
             }
             catch (Exception)
@@ -57,7 +56,7 @@ namespace ValneTia.Services.Network
                 IRestResponse response = post(PROJECT, ServiceType.ValneTia, json);
                 return response.StatusCode == HttpStatusCode.OK;
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }

@@ -26,7 +26,7 @@ namespace Offline_Data.Data
 
         public void insertRecord(object record)
         {
-            logger.Info("Inserting " + record + " record to database", null);
+            logger.Info("Inserting " + record + " record to database");
             // Insert-or-replace by primary key, so saving an existing record overwrites it instead
             // of failing.
             Connection.InsertOrReplace(record);
@@ -34,13 +34,13 @@ namespace Offline_Data.Data
 
         public void deleteRecord(object record)
         {
-            logger.Info("Removing " + record + " record from database", null);
+            logger.Info("Removing " + record + " record from database");
             Connection.Delete(record);
         }
 
         public int countRecords(string tableName)
         {
-            logger.Info("Counting records database from table " + tableName, null);
+            logger.Info("Counting records database from table " + tableName);
             // The table name cannot be a bound parameter, so embedded double quotes are doubled to
             // keep it one quoted identifier; null counts a table with an empty name.
             var sqliteCommand = new SQLiteCommand(Connection) { CommandText = "SELECT COUNT(*) FROM \"" + (tableName ?? string.Empty).Replace("\"", "\"\"") + "\"" };
@@ -54,13 +54,13 @@ namespace Offline_Data.Data
 
         public void createTable<T>()
         {
-            logger.Debug("Creating " + typeof(T) + " table in database", null);
+            logger.Debug("Creating " + typeof(T) + " table in database");
             Connection.CreateTable<T>();
         }
 
         public void deleteTableData<T>()
         {
-            logger.Debug("Deleting " + typeof(T) + " table data in database", null);
+            logger.Debug("Deleting " + typeof(T) + " table data in database");
             Connection.DeleteAll<T>();
         }
 
